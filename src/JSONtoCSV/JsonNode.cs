@@ -552,9 +552,9 @@ public class JsonNode
                 }
             }
 
-            else if (alsoConvertEmbeddedJSON && IsValidJSON(item2.ToString(), false, true))
+            else if (RootNode.alsoConvertEmbeddedJSON && IsValidJSON(item2.ToString(), false, true))
             {
-                JsonNode embedded = new JsonNode(settings,item2.ToString(), epochToReadableDates, false, true, alsoConvertEmbeddedJSON, true, this);
+                JsonNode embedded = new JsonNode(settings,item2.ToString(), epochToReadableDates, false, true, RootNode.alsoConvertEmbeddedJSON, true, this);
                 childrenLoaded.AddRange(embedded.Children);
             }
             else
@@ -1173,7 +1173,7 @@ public class JsonNode
         else if (t == objectType) typeOfStructure = TypeOfItem.Object;
         else typeOfStructure = TypeOfItem.Other;
 
-        isEmbeddedJSON = alsoConvertEmbeddedJSON && item2.GetType() == typeof(string) && IsValidJSON(item2.ToString(), false, true);
+        isEmbeddedJSON = RootNode.alsoConvertEmbeddedJSON && item2.GetType() == typeof(string) && IsValidJSON(item2.ToString(), false, true);
 
         if (!IsKeyValuePair)
         {
