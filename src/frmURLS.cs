@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using System.ComponentModel;
+using JsonToCSVDevice = JsonToCSV.JsonToCSV;
 
 namespace JsonToCSV
 {

@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace JsonToCSV
+{
+    public class BaseFormModal : Form
+    {
+    }
+}

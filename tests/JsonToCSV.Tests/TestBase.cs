@@ -1,0 +1,77 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+using JsonToCSVDevice = JsonToCSV.JsonToCSV;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace JsonToCSV.Tests
+{
+    // Each test starts from default settings, kept in a folder of its own (never the user's settings file).
+    public abstract class TestBase : IDisposable
+    {
+        protected readonly string Folder = Path.Combine(Path.GetTempPath(), "jsoncsv-" + Guid.NewGuid().ToString("N"));
+
+        protected TestBase()
+        {
+            Directory.CreateDirectory(Folder);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Folder, "config"));
+            JsonToCSVDevice.SV = new SettingValues { OutputPath = Folder, SecondsBetweenURLRequests = 0 };
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(Folder, true);
+        }
+
+        protected string SettingsFile
+        {
+            get { return Path.Combine(Folder, "config", "JsonToCSV", "settings.jsoncsv"); }
+        }
+
+        protected string WriteFile(string name, string text)
+        {
+            string path = Path.Combine(Folder, name);
+            File.WriteAllText(path, text);
+            return path;
+        }
+
+        protected static T Find<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true).Single();
+        }
+
+        // Answers each modal window that opens while action runs (OK unless onShown says otherwise)
+        // and returns what each one showed: a message box's text, else the window's class.
+        protected static List<string> Dialogs(Action action, Func<Form, DialogResult> onShown = null)
+        {
+            var seen = new List<string>();
+            var handled = new HashSet<Form>(Application.OpenForms.Cast<Form>());
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible && !handled.Contains(f)).ToList())
+                {
+                    handled.Add(form);
+                    FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                    seen.Add(text != null ? (string)text.GetValue(form) : form.GetType().Name);
+                    form.DialogResult = onShown != null ? onShown(form) : DialogResult.OK;
+                }
+            };
+            timer.Start();
+            try
+            {
+                action();
+            }
+            finally
+            {
+                timer.Dispose();
+            }
+            return seen;
+        }
+    }
+}
