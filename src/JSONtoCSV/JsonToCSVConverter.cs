@@ -45,8 +45,8 @@ namespace JsonToCSV
                     piece.Clear();
                 }
             }
-            if (piece.ToString().Trim() != string.Empty) pieces.Add(piece.ToString());
-            return pieces;
+            pieces.Add(piece.ToString());
+            return pieces.Where(p => p.Trim() != string.Empty).ToList();
         }
 
         public void AddText(SettingValues settings, string json, Action<int, string> status)
@@ -95,7 +95,7 @@ namespace JsonToCSV
             if (n.IsPrimitive)
             {
                 SetCell(settings, lines[n.MatrixLineIndex], n.Path, Convert.ToString(n.PrimitiveValue, CultureInfo.InvariantCulture));
-                if (n.parent.IsKeyValuePair && n.parent.parent.TypeOfStructure == JsonNode.TypeOfItem.Dictionary) heldValues.Add(n);
+                if (n.parent != null && n.parent.IsKeyValuePair && n.parent.parent.TypeOfStructure == JsonNode.TypeOfItem.Dictionary) heldValues.Add(n);
             }
             foreach (JsonNode child in n.Children) Write(settings, child, lines, heldValues);
         }

@@ -12,7 +12,6 @@ namespace JsonToCSV.Tests
         public void ProgramWithoutArgumentsKeepsTheMainWindowOpen()
         {
             var start = new ProcessStartInfo("mono", "\"" + typeof(frmMain).Assembly.Location + "\"") { UseShellExecute = false };
-            start.EnvironmentVariables["XDG_CONFIG_HOME"] = Folder;
             using (Process program = Process.Start(start))
             {
                 Assert.False(program.WaitForExit(5000));

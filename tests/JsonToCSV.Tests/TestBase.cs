@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -38,6 +39,18 @@ namespace JsonToCSV.Tests
             string path = Path.Combine(Folder, name);
             File.WriteAllText(path, text);
             return path;
+        }
+
+        // Runs JsonToCSV.exe as a user would, with this test's settings folder, and returns what it printed.
+        protected static string RunProgram(string arguments)
+        {
+            var start = new ProcessStartInfo("mono", "\"" + typeof(frmMain).Assembly.Location + "\" " + arguments) { UseShellExecute = false, RedirectStandardOutput = true };
+            using (Process program = Process.Start(start))
+            {
+                string output = program.StandardOutput.ReadToEnd();
+                program.WaitForExit();
+                return output;
+            }
         }
 
         protected static T Find<T>(Control parent, string name) where T : Control
