@@ -203,7 +203,7 @@ namespace JsonToCSV
                     if (settings.ValidatorStopAtFirstError) break;
                 }
             }
-            status(100, string.Format("{0} item(s) checked, {1} error(s) found", items.Count, errors));
+            status(100, string.Format("{0} item(s), {1} error(s) found", items.Count, errors));
             return errors == 0;
         }
     }

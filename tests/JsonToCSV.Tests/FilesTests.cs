@@ -2,6 +2,7 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Text;
+using System.Windows.Forms;
 using Xunit;
 using JsonToCSVDevice = JsonToCSV.JsonToCSV;
 
@@ -18,11 +19,17 @@ namespace JsonToCSV.Tests
         }
 
         [Fact]
-        public void MainWindowConversionWritesTheCSVIntoTheOutputFolder()
+        public void MainWindowConvertsTheChosenFileIntoTheOutputFolder()
         {
-            Assert.Equal("id,name\n1,Ann\n2,Bob\n", Convert(WriteFile("people.json", "[{\"id\":1,\"name\":\"Ann\"},{\"id\":2,\"name\":\"Bob\"}]")));
-            Assert.True(File.Exists(Path.Combine(Folder, "people.csv")));
-            Assert.StartsWith("Could not convert", JsonToCSVDevice.ConvertFiles(new[] { Path.Combine(Folder, "missing.json") }));
+            using (var main = new frmMain())
+            {
+                main.Show();
+                Button convert = main.Controls.OfType<Button>().First(b => b.Text == "Convert JSON file(s)...");
+                string file = WriteFile("people.json", "[{\"id\":1,\"name\":\"Ann\"},{\"id\":2,\"name\":\"Bob\"}]");
+                Assert.Equal(new[] { "DialogForm", "CSV written to " + Path.Combine(Folder, "people.csv") }, ClickAndChoose(convert, file));
+                Assert.Equal("id,name\n1,Ann\n2,Bob\n", File.ReadAllText(Path.Combine(Folder, "people.csv")));
+                Assert.StartsWith("Could not convert", ClickAndChoose(convert, WriteFile("text.json", "not json at all"))[1]);
+            }
         }
 
         [Fact]
@@ -33,7 +40,7 @@ namespace JsonToCSV.Tests
             string output = Path.Combine(Folder, "out.csv");
             Assert.Equal("CSV written to " + output + "\n", RunProgram("\"" + WriteFile("in.json", "[{\"a\":1,\"b\":2}]") + "\" \"" + output + "\""));
             Assert.Equal("a;b\n1;2\n", File.ReadAllText(output));
-            Assert.StartsWith("Could not convert", RunProgram("\"" + WriteFile("text.json", "not json at all") + "\" \"" + Path.Combine(Folder, "text.csv") + "\""));
+            Assert.StartsWith("Could not convert", RunProgram("\"" + Path.Combine(Folder, "missing.json") + "\" \"" + Path.Combine(Folder, "missing.csv") + "\""));
         }
 
         [Theory]

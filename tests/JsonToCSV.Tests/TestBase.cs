@@ -24,7 +24,7 @@ namespace JsonToCSV.Tests
             JsonToCSVDevice.SV = new SettingValues { OutputPath = Folder, SecondsBetweenURLRequests = 0 };
         }
 
-        public void Dispose()
+        public virtual void Dispose()
         {
             Directory.Delete(Folder, true);
         }
@@ -58,6 +58,26 @@ namespace JsonToCSV.Tests
             return (T)parent.Controls.Find(name, true).Single();
         }
 
+        // Clicks a button that asks for a file, and answers its file dialog as a user would: file chosen, Open clicked.
+        // Other windows that open are answered OK; returns what they showed.
+        protected static List<string> ClickAndChoose(Button button, string file)
+        {
+            Form owner = button.FindForm();
+            ((FileDialog)owner.GetType().GetField("ofdOpen", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner)).FileName = file;
+            return Dialogs(button.PerformClick, form =>
+            {
+                Button open = AllControls(form).OfType<Button>().FirstOrDefault(b => b.Text == "Open");
+                if (open == null) return DialogResult.OK;
+                typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(open, new object[] { EventArgs.Empty });
+                return DialogResult.None;
+            });
+        }
+
+        private static IEnumerable<Control> AllControls(Control parent)
+        {
+            return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(AllControls(c)));
+        }
+
         // Answers each modal window that opens while action runs (OK unless onShown says otherwise)
         // and returns what each one showed: a message box's text, else the window's class.
         protected static List<string> Dialogs(Action action, Func<Form, DialogResult> onShown = null)
@@ -72,7 +92,8 @@ namespace JsonToCSV.Tests
                     handled.Add(form);
                     FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
                     seen.Add(text != null ? (string)text.GetValue(form) : form.GetType().Name);
-                    form.DialogResult = onShown != null ? onShown(form) : DialogResult.OK;
+                    DialogResult answer = onShown != null ? onShown(form) : DialogResult.OK;
+                    if (answer != DialogResult.None) form.DialogResult = answer;
                 }
             };
             timer.Start();
