@@ -210,7 +210,7 @@ namespace JsonToCSV
                 }
                 catch (Exception e)
                 {
-                    if (SV.StopProcessingOnError)
+                    if (SV.StopProcessingOnError || urls.Count == 1)
                     {
                         gui(-1, "Error downloading " + url + ": " + e.Message);
                         return result;

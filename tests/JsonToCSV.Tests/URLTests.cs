@@ -124,7 +124,6 @@ namespace JsonToCSV.Tests
         {
             var urls = new List<string> { "http://json.test/a.json" };
             string deadProxy = "127.0.0.1:" + FreePort();
-            JsonToCSVDevice.SV.StopProcessingOnError = true;
             JsonToCSVDevice.SV.Proxies = new List<string> { deadProxy };
             Assert.Empty(JsonToCSVDevice.ConvertURLs(urls, (code, message) => { }).Files);
             Assert.Equal(new[] { "[" + deadProxy + "]" }, JsonToCSVDevice.SV.Proxies);
@@ -138,8 +137,8 @@ namespace JsonToCSV.Tests
         [Fact]
         public void CredentialsAreSentWhenAUsernameIsSet()
         {
-            JsonToCSVDevice.SV.StopProcessingOnError = true;
             Assert.Empty(Convert("secret.json").Files);
+            Assert.StartsWith("-1 Error downloading " + root + "secret.json", messages.Last().ToString());
             JsonToCSVDevice.SV.CredentialsUsername = "user";
             JsonToCSVDevice.SV.CredentialsPassword = "secret";
             Convert("secret.json");
