@@ -554,7 +554,7 @@ public class JsonNode
 
             else if (RootNode.alsoConvertEmbeddedJSON && IsValidJSON(item2.ToString(), false, true))
             {
-                JsonNode embedded = new JsonNode(settings,item2.ToString(), epochToReadableDates, false, true, RootNode.alsoConvertEmbeddedJSON, true, this);
+                JsonNode embedded = new JsonNode(settings,item2.ToString(), RootNode.epochToReadableDates, false, true, RootNode.alsoConvertEmbeddedJSON, true, this);
                 childrenLoaded.AddRange(embedded.Children);
             }
             else

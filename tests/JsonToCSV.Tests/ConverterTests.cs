@@ -80,6 +80,8 @@ namespace JsonToCSV.Tests
             Assert.Equal("a,c\n\"{\"\"b\"\":1}\",5\n", Csv(json));
             JsonToCSVDevice.SV.AlsoConvertEmbeddedJSONValues = true;
             Assert.Equal("a__b,c\n1,5\n", Csv(json));
+            JsonToCSVDevice.SV.ConvertEpochDates = true;
+            Assert.Equal("a__created,c\n20200913 12:26:40,5\n", Csv("{\"a\":\"{\\\"created\\\":1600000000}\",\"c\":5}"));
         }
 
         [Theory]
