@@ -74,7 +74,7 @@ namespace JsonToCSV
             {
                 foreach (JsonNode n in heldValues)
                 {
-                    JsonNode holder = n.parent.parent;
+                    JsonNode holder = n.Ancestors.FirstOrDefault(a => a.EnumerableThatExtendsDownwards) ?? root;
                     for (int i = holder.MatrixLineIndex; i < holder.MatrixLineIndex + holder.MatrixHeight; i++)
                     {
                         if (!lines[i].ContainsKey(n.Path)) lines[i][n.Path] = lines[n.MatrixLineIndex][n.Path];

@@ -7,7 +7,7 @@ namespace JsonToCSV.Tests
 {
     public class ConverterTests : TestBase
     {
-        private const string Orders = "[{\"id\":1,\"orders\":[{\"sku\":\"x\",\"qty\":2},{\"sku\":\"y\",\"qty\":3}]},{\"id\":2,\"tags\":[\"a\",\"b\"]}]";
+        private const string Orders = "[{\"id\":1,\"c\":{\"n\":\"A\"},\"orders\":[{\"sku\":\"x\",\"qty\":2},{\"sku\":\"y\",\"qty\":3}]},{\"id\":2,\"tags\":[\"a\",\"b\"]}]";
 
         private string Csv(string json)
         {
@@ -19,14 +19,14 @@ namespace JsonToCSV.Tests
         [Fact]
         public void NestedArrayOfObjectsBecomesHeaderAndDetailLines()
         {
-            Assert.Equal("id,orders__sku,orders__qty,tags__001,tags__002\n1,x,2,,\n,y,3,,\n2,,,a,b\n", Csv(Orders));
+            Assert.Equal("id,c__n,orders__sku,orders__qty,tags__001,tags__002\n1,A,x,2,,\n,,y,3,,\n2,,,,a,b\n", Csv(Orders));
         }
 
         [Theory]
-        [InlineData(1, false, "id,orders__001__sku,orders__001__qty,orders__002__sku,orders__002__qty,tags__001,tags__002\n1,x,2,y,3,,\n2,,,,,a,b\n")]
-        [InlineData(2, false, "id,orders__sku,orders__qty,tags\n1,\"x, y\",\"2, 3\",\n2,,,\"a, b\"\n")]
-        [InlineData(3, false, "id,orders__sku,orders__qty,tags__001,tags__002\n1,x,2,,\n1,y,3,,\n2,,,a,b\n")]
-        [InlineData(0, true, "id,orders__sku,orders__qty,tags__001,tags__002\n1,x,2,,\n1,y,3,,\n2,,,a,b\n")]
+        [InlineData(1, false, "id,c__n,orders__001__sku,orders__001__qty,orders__002__sku,orders__002__qty,tags__001,tags__002\n1,A,x,2,y,3,,\n2,,,,,,a,b\n")]
+        [InlineData(2, false, "id,c__n,orders__sku,orders__qty,tags\n1,A,\"x, y\",\"2, 3\",\n2,,,,\"a, b\"\n")]
+        [InlineData(3, false, "id,c__n,orders__sku,orders__qty,tags__001,tags__002\n1,A,x,2,,\n1,A,y,3,,\n2,,,,a,b\n")]
+        [InlineData(0, true, "id,c__n,orders__sku,orders__qty,tags__001,tags__002\n1,A,x,2,,\n1,A,y,3,,\n2,,,,a,b\n")]
         public void NestedDataStylesShapeTheTable(int nestedDataType, bool repeatHeader, string expected)
         {
             JsonToCSVDevice.SV.NestedDataType = nestedDataType;
