@@ -123,7 +123,7 @@ namespace JsonToCSV
         public static List<string> PreviewColumns(string file)
         {
             var table = new JsonToCSVConverter();
-            table.AddText(SV, JsonToCSVConverter.Chunks(JsonToCSVConverter.ReadJSONFile(file), 100 * 1024)[0], null);
+            table.AddText(SV, JsonToCSVConverter.Chunks(JsonToCSVConverter.ReadJSONFile(file), 100 * 1024).FirstOrDefault() ?? string.Empty, null);
             string csv = Path.Combine(SV.GetOutputPath(), Path.GetFileNameWithoutExtension(file) + "_preview" + SV.Extension);
             table.WriteCSV(SV, csv, false);
             var columns = table.Columns(SV).Select(h => h.DisplayName).ToList();

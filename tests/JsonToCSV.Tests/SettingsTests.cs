@@ -66,6 +66,8 @@ namespace JsonToCSV.Tests
         [InlineData("delimiter", "Enter a delimiter")]
         [InlineData("row filter", "You must enter a value for a row filter.  If you wish to filter by columns, please use the column filter.")]
         [InlineData("level numbers", "Level numbers not recognised")]
+        [InlineData("chunk size", "MB at a time not recognised")]
+        [InlineData("seconds", "Seconds between each URL request not recognised")]
         public void WindowRefusesIncompleteSettingsAndSavesNothing(string mistake, string message)
         {
             Assert.Equal(new[] { message }, SaveInWindow(form =>
@@ -75,8 +77,23 @@ namespace JsonToCSV.Tests
                 if (mistake == "delimiter") Find<TextBox>(form, "txtDelimeter").Text = "";
                 if (mistake == "row filter") Find<DataGridView>(form, "grdValues").Rows.Add("id", "");
                 if (mistake == "level numbers") Find<TextBox>(form, "txtLevelNumbersOnRows").Text = "one";
+                if (mistake == "chunk size") Find<RadioButton>(form, "rbInChunksOf").Checked = true;
+                if (mistake == "chunk size") Find<TextBox>(form, "txtChunkWhen").Text = "";
+                if (mistake == "seconds") Find<TextBox>(form, "txtSecondsBetweenURLRequests").Text = "1.5";
             }));
             Assert.False(File.Exists(SettingsFile));
+        }
+
+        [Fact]
+        public void BrowseOpensTheFolderPickerWhenTheOutputPathIsEmpty()
+        {
+            using (var settings = new frmSettings())
+            {
+                settings.Show();
+                Find<TabControl>(settings, "tabControl1").SelectedTab = Find<TabPage>(settings, "tabPage3");
+                Find<TextBox>(settings, "txtPath").Text = "";
+                Assert.Equal(new[] { "DialogForm" }, Dialogs(() => Find<Button>(settings, "btnPathBrowse").PerformClick(), form => DialogResult.Cancel));
+            }
         }
 
         [Fact]
@@ -128,6 +145,7 @@ namespace JsonToCSV.Tests
             var shown = Dialogs(() => columns = JsonToCSVDevice.PreviewColumns(file));
             Assert.Equal(new[] { "id", "v__x" }, columns);
             Assert.Equal(new[] { "Columns (" + Path.Combine(Folder, "big_preview.csv") + "):\nid\nv__x" }, shown);
+            Assert.Single(Dialogs(() => JsonToCSVDevice.PreviewColumns(WriteFile("empty.json", ""))));
         }
     }
 }

@@ -117,6 +117,16 @@ namespace JsonToCSV
                 Program.MessageBox("Enter a delimiter", true, this);
                 return;
             }
+            else if (!int.TryParse(txtChunkWhen.Text, out _))
+            {
+                Program.MessageBox("MB at a time not recognised", true, this);
+                return;
+            }
+            else if (!int.TryParse(txtSecondsBetweenURLRequests.Text, out _))
+            {
+                Program.MessageBox("Seconds between each URL request not recognised", true, this);
+                return;
+            }
             else
             {
                 foreach (DataGridViewRow row in grdValues.Rows)
@@ -346,7 +356,7 @@ namespace JsonToCSV
         private void btnPathBrowse_Click(object sender, EventArgs e)
         {
             folderBrowserDialog.ShowNewFolderButton = true;
-            folderBrowserDialog.SelectedPath = System.IO.Path.GetFullPath(txtPath.Text);
+            folderBrowserDialog.SelectedPath = txtPath.Text.Trim() == string.Empty ? string.Empty : System.IO.Path.GetFullPath(txtPath.Text);
             if (folderBrowserDialog.ShowDialog() == DialogResult.OK)
             {
                 txtPath.Text = folderBrowserDialog.SelectedPath + System.IO.Path.DirectorySeparatorChar;
