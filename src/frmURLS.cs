@@ -20,7 +20,7 @@ namespace JsonToCSV
             JsonToCSVDevice.SV.StopProcessingOnError = chkURLErrorStopProcessing.Checked;
             JsonToCSVDevice.SV.URLTimerEnabled = chkTimer.Checked;
             JsonToCSVDevice.SV.URLTimeTimeType = drpTimerTimeType.SelectedIndex;
-            JsonToCSVDevice.SV.URLTimeValue = Convert.ToInt32(txtTimerValue.Text);
+            if (int.TryParse(txtTimerValue.Text, out int timerValue)) JsonToCSVDevice.SV.URLTimeValue = timerValue;
             JsonToCSVDevice.SV.MultipleURLMerge = radioMultipleMerge.Checked;
             JsonToCSVDevice.SV.MultipleURLRemoveDuplicates = chkRemoveDuplicates.Checked;
 
@@ -45,7 +45,7 @@ namespace JsonToCSV
                 RefreshState();
 
                 var urls = txtURLs.Text.Split('\n').Where(line => line.Trim() != "").ToList();
-                bw.RunWorkerAsync(urls);
+                if (!bw.IsBusy) bw.RunWorkerAsync(urls);
             }
         }
 

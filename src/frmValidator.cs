@@ -84,6 +84,7 @@ namespace JsonToCSV
 
         private void bw_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            btnOpen.Enabled = true;
             if (e.Error != null)
             {
                 Program.MessageBox("An error occured: " + e.Error.Message + e.Error.InnerException + " " + e.Error.StackTrace, false, this);

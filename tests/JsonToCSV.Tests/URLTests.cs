@@ -178,6 +178,7 @@ namespace JsonToCSV.Tests
                 window.Show();
                 Find<TextBox>(window, "txtURLs").Text = root + "a.json";
                 Find<CheckBox>(window, "chkRememberURLs").Checked = true;
+                Find<TextBox>(window, "txtTimerValue").Text = "";
                 Run(window);
                 string tab = null;
                 Dialogs(() => Find<Button>(window, "btnSettings").PerformClick(), form =>
