@@ -1,10 +1,10 @@
-// Stand-in for the ZipStorer library: only the members that JsonNode.UnzipFile calls,
+// Stand-in for the ZipStorer library: only the members that JsonNode.UnzipFile calls (and Dispose, for its using),
 // handing the work to System.IO.Compression.ZipArchive.
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 
-public class ZipStorer
+public class ZipStorer : System.IDisposable
 {
     public class ZipFileEntry
     {
@@ -41,5 +41,10 @@ public class ZipStorer
     public void Close()
     {
         archive.Dispose();
+    }
+
+    public void Dispose()
+    {
+        Close();
     }
 }

@@ -186,6 +186,7 @@ public class JsonNode
 
                             subNodeNames.Insert(0, "");
                             int level = 0;
+                            dynamic owner = json; //the object that holds subNodeNames[level]
                             foreach (string subNodeName2 in subNodeNames)
                             {
                                 if (subPath != string.Empty)
@@ -199,25 +200,27 @@ public class JsonNode
                                 if (!pathIsNull)
                                 {
                                     dynamic selectedValue = null;
-                                    if (level == 0) selectedValue = json; else selectedValue = json[subNodeNames[level]];
+                                    if (level == 0) selectedValue = json; else selectedValue = owner[subNodeNames[level]];
                                     if (selectedValue.GetType() == typeof(object[]))
                                     {
                                         var tempList = new List<object>(selectedValue);
                                         tempList.Add(new Dictionary<string, object>());
                                         if (level == 0) json = tempList.ToArray();
-                                        else json[subNodeNames[level]] = tempList.ToArray();
+                                        else owner[subNodeNames[level]] = tempList.ToArray();
                                     }
                                     else
                                     {
                                         if (level == 0) json = new object[] { selectedValue, new Dictionary<string, object>() };
-                                        else json[subNodeNames[level]] = new object[] { selectedValue, new Dictionary<string, object>() };
+                                        else owner[subNodeNames[level]] = new object[] { selectedValue, new Dictionary<string, object>() };
                                     }
                                     if (level == 0) x = json[json.Length - 1];
-                                    else x = json[subNodeNames[level]][json[subNodeNames[level]].Length - 1];
-                                    i = level;
-                                    created = true;
+                                    else x = owner[subNodeNames[level]][owner[subNodeNames[level]].Length - 1];
+                                    i = level + 1; //go on from the new element, creating the names below it
+                                    created = i == subNodeNames.Count;
                                     break;
                                 }
+                                if (level > 0) owner = owner[subNodeNames[level]];
+                                while (owner.GetType() == typeof(object[])) owner = owner[owner.Length - 1];
                                 level++;
                             }
                         }
@@ -350,32 +353,36 @@ public class JsonNode
     }
     public static string UnzipFile(string filename)
     {
-        ZipStorer zip = ZipStorer.Open(filename, System.IO.FileAccess.Read);
-        List<ZipStorer.ZipFileEntry> dir = zip.ReadCentralDir();
-        int filesCount = 0;
-        string oneOfTheFilePaths = string.Empty;
-        foreach (ZipStorer.ZipFileEntry entry in dir)
+        using (ZipStorer zip = ZipStorer.Open(filename, System.IO.FileAccess.Read))
         {
-            filesCount++;
-            if (filesCount == 1)
+            List<ZipStorer.ZipFileEntry> dir = zip.ReadCentralDir();
+            int filesCount = 0;
+            string oneOfTheFilePaths = string.Empty;
+            foreach (ZipStorer.ZipFileEntry entry in dir)
             {
-                oneOfTheFilePaths = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(filename), System.IO.Path.GetFileNameWithoutExtension(filename)) + "_extracted" + filesCount + ".tmp";
-                zip.ExtractFile(entry, oneOfTheFilePaths);
-                System.IO.File.SetLastWriteTimeUtc(oneOfTheFilePaths, DateTime.UtcNow);
+                filesCount++;
+                if (filesCount == 1)
+                {
+                    oneOfTheFilePaths = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(filename), System.IO.Path.GetFileNameWithoutExtension(filename)) + "_extracted" + filesCount + ".tmp";
+                    zip.ExtractFile(entry, oneOfTheFilePaths);
+                    System.IO.File.SetLastWriteTimeUtc(oneOfTheFilePaths, DateTime.UtcNow);
+                }
             }
+            zip.Close();
+            return oneOfTheFilePaths;
         }
-        zip.Close();
-        return oneOfTheFilePaths;
     }
     public static string GzipUnzip(string path)
     {
-        System.IO.FileStream zipfile = new System.IO.FileStream(path, System.IO.FileMode.Open);
-        zipfile.Seek(0, System.IO.SeekOrigin.Begin);
-        System.IO.Compression.GZipStream mfs = new System.IO.Compression.GZipStream(zipfile, System.IO.Compression.CompressionMode.Decompress);
-        System.IO.StreamReader sr = new System.IO.StreamReader(mfs, true);
-        string fileContents = sr.ReadToEnd();
-        sr.Close();
-        return fileContents;
+        using (System.IO.FileStream zipfile = new System.IO.FileStream(path, System.IO.FileMode.Open))
+        {
+            zipfile.Seek(0, System.IO.SeekOrigin.Begin);
+            System.IO.Compression.GZipStream mfs = new System.IO.Compression.GZipStream(zipfile, System.IO.Compression.CompressionMode.Decompress);
+            System.IO.StreamReader sr = new System.IO.StreamReader(mfs, true);
+            string fileContents = sr.ReadToEnd();
+            sr.Close();
+            return fileContents;
+        }
     }
     public bool IsValidJSON(string jsonToTest, bool looseValidation, bool extremelyStrictValidation)
     {
@@ -616,7 +623,7 @@ public class JsonNode
         {
             d = ((DynamicJsonObject)data).GetDictionary();
 
-            output = new System.Web.Script.Serialization.JavaScriptSerializer().Serialize(d);
+            output = new System.Web.Script.Serialization.JavaScriptSerializer { MaxJsonLength = Int32.MaxValue }.Serialize(d);
         }
         else
         {
@@ -626,7 +633,7 @@ public class JsonNode
                 if (item.GetType() == typeof(DynamicJsonObject))
                 {
                     IDictionary<string, object> y = ((DynamicJsonObject)item).GetDictionary();
-                    v.Add(new System.Web.Script.Serialization.JavaScriptSerializer().Serialize(y));
+                    v.Add(new System.Web.Script.Serialization.JavaScriptSerializer { MaxJsonLength = Int32.MaxValue }.Serialize(y));
                 }
                 else
                 {
@@ -730,6 +737,7 @@ public class JsonNode
             {
                 z++;
             }
+            children = z;
         }
         else if (typeOfStructure == TypeOfItem.ArrayList || typeOfStructure == TypeOfItem.Object)
         {
@@ -740,6 +748,7 @@ public class JsonNode
             {
                 z++;
             }
+            children = z;
         }
         else
         {
@@ -1122,8 +1131,8 @@ public class JsonNode
             throw conversionException;
         }
 
-        LoadJSON(parsedOutput); // Load whats left on the same object
         this.parent = parent;
+        LoadJSON(parsedOutput); // Load whats left on the same object
         if (this.parent == null) MarkRedundantBaseNodes();
     }
 
@@ -1679,7 +1688,7 @@ public class JsonNode
 
                 if (ExpandedEnumerableItem)
                 {
-                    if (settings.NestedDataType != 2) thisPrefix = (this.IndexOfEnumerable + 1).ToString("000");
+                    thisPrefix = settings.NestedDataType != 2 ? (this.IndexOfEnumerable + 1).ToString("000") : string.Empty;
                 }
                 else if (this.IsPrimitive && (parent.KeyValuePairWrittenOnRows || (parent.TypeOfStructure == JsonNode.TypeOfItem.ArrayList && parent.Children.Count == 1) || Ancestors.Exists(a => a.KeyValuePairWrittenOnRows && a.Path == parent.Path)))
                 {

@@ -31,6 +31,7 @@ namespace JsonToCSV.Tests
         {
             JsonToCSVDevice.SV.NestedDataType = nestedDataType;
             JsonToCSVDevice.SV.RepeatHeaderForNestedData = repeatHeader;
+            if (nestedDataType == 2) JsonToCSVDevice.SV.IDsOnrows = new List<string> { "orders" }; // IDs on rows leave this style's table as it is
             Assert.Equal(expected, Csv(Orders));
         }
 
@@ -82,6 +83,8 @@ namespace JsonToCSV.Tests
             Assert.Equal("a__b,c\n1,5\n", Csv(json));
             JsonToCSVDevice.SV.ConvertEpochDates = true;
             Assert.Equal("a__created,c\n20200913 12:26:40,5\n", Csv("{\"a\":\"{\\\"created\\\":1600000000}\",\"c\":5}"));
+            JsonToCSVDevice.SV.NestedDataType = 1;
+            Assert.Equal("id,e__k__001__y,e__k__002__y\n1,1,2\n2,5,\n", Csv("[{\"id\":1,\"e\":\"{\\\"k\\\":[{\\\"y\\\":1},{\\\"y\\\":2}]}\"},{\"id\":2,\"e\":\"{\\\"k\\\":[{\\\"y\\\":5}]}\"}]"));
         }
 
         [Theory]
@@ -107,6 +110,11 @@ namespace JsonToCSV.Tests
             string csv = WriteFile("in.csv", "id,name,addr__city\n1,Ann,Oslo\n2,Bob,Rome\n");
             Assert.Equal("{\"\":[{\"id\":\"1\",\"name\":\"Ann\",\"addr\":{\"city\":\"Oslo\"}},{\"id\":\"2\",\"name\":\"Bob\",\"addr\":{\"city\":\"Rome\"}}]}",
                 JsonNode.CSVToJSON(csv, JsonToCSVDevice.SV).GetJSON());
+            csv = WriteFile("deep.csv", "id,a__b__c,a__b__d\n1,x,y\n,z,w\n2,u,v\n,s,t\n");
+            Assert.Equal("{\"\":[{\"id\":\"1\",\"a\":[{\"b\":{\"c\":\"x\",\"d\":\"y\"}},{\"b\":{\"c\":\"z\",\"d\":\"w\"}}]},{\"id\":\"2\",\"a\":[{\"b\":{\"c\":\"u\",\"d\":\"v\"}},{\"b\":{\"c\":\"s\",\"d\":\"t\"}}]}]}",
+                JsonNode.CSVToJSON(csv, JsonToCSVDevice.SV).GetJSON());
+            string text = new string('x', 2100000);
+            Assert.Equal("{\"\":{\"text\":\"" + text + "\"}}", JsonNode.CSVToJSON(WriteFile("long.csv", "text\n" + text + "\n"), JsonToCSVDevice.SV).GetJSON());
         }
     }
 }
