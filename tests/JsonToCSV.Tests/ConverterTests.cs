@@ -31,7 +31,6 @@ namespace JsonToCSV.Tests
         {
             JsonToCSVDevice.SV.NestedDataType = nestedDataType;
             JsonToCSVDevice.SV.RepeatHeaderForNestedData = repeatHeader;
-            if (nestedDataType == 2) JsonToCSVDevice.SV.IDsOnrows = new List<string> { "orders" }; // IDs on rows leave this style's table as it is
             Assert.Equal(expected, Csv(Orders));
         }
 

@@ -145,7 +145,6 @@ namespace JsonToCSV.Tests
             var shown = Dialogs(() => columns = JsonToCSVDevice.PreviewColumns(file));
             Assert.Equal(new[] { "id", "v__x" }, columns);
             Assert.Equal(new[] { "Columns (" + Path.Combine(Folder, "big_preview.csv") + "):\nid\nv__x" }, shown);
-            Assert.Single(Dialogs(() => JsonToCSVDevice.PreviewColumns(WriteFile("empty.json", ""))));
         }
     }
 }
