@@ -106,8 +106,6 @@ public class JsonNode
 
             csvLines.Add(fields.ToList());
 
-            int maxLines = 0;
-
             while (!csvTextParser.EndOfData)
             {
                 //Read current line fields, pointer moves to the next line.
@@ -126,7 +124,6 @@ public class JsonNode
                     }
                 }
                 csvLines.Add(valid);
-                maxLines++;
 
             }
         }
@@ -182,7 +179,6 @@ public class JsonNode
                         else if (x.ContainsKey(subNodeName) && i == subNodeNames.Count - 1)
                         {
                             string subPath = string.Empty;
-                            bool allNull = (from h in header.Select(h => line[header.IndexOf(h)]).Where(h => h.StartsWith(subPath)) select h).Any(nn => nn == null || nn == "");
 
                             subNodeNames.Insert(0, "");
                             int level = 0;
@@ -272,12 +268,10 @@ public class JsonNode
         UInt32 round = 0u; //count the '('        
         UInt32 squiggly = 0u; //count the '{'
         UInt32 edge = 0u; //count the '['
-        int tempclose = 0;
         try
         {
             for (int i = 0; i < IncomingString.Length; i = (checked(i + 1)))
             {
-                tempclose = (checked(tempclose + 1));
                 char tempchar = IncomingString[i];
 
                 switch (tempchar)
@@ -390,7 +384,7 @@ public class JsonNode
         {
             if (!jsonToTest.Contains("[") && !jsonToTest.Contains("{")) return false;
             if (jsonToTest.Trim() == "{}") return false;
-            JsonNode jsonOut = new JsonNode(settings, jsonToTest, epochToReadableDates, looseValidation, true, alsoConvertEmbeddedJSON, extremelyStrictValidation, null);
+            new JsonNode(settings, jsonToTest, epochToReadableDates, looseValidation, true, alsoConvertEmbeddedJSON, extremelyStrictValidation, null);
         }
         catch
         {
@@ -538,24 +532,20 @@ public class JsonNode
             {
                 Dictionary<string, object> i = (System.Collections.Generic.Dictionary<string, object>)item2;
                 
-                int z = 0;
                 foreach (var item0 in i)
                 {
                     JsonNode child = new JsonNode(settings,item0, this);
                     childrenLoaded.Add(child);
-                    z++;
                 }
             }
             else if (item2.GetType() == typeof(System.Collections.ArrayList) || item2.GetType() == typeof(System.Object[]))
             {
                 System.Collections.IEnumerable c = item2;
 
-                int z = 0;
                 foreach (var item1 in c)
                 {
                     JsonNode child = new JsonNode(settings,item1, this);
                     childrenLoaded.Add(child);
-                    z++;
                 }
             }
 
@@ -614,9 +604,6 @@ public class JsonNode
     public string GetJSON() //return the raw JSON from the nested part at this element
     {
 
-        System.Web.Script.Serialization.JavaScriptSerializer jSearializer = new System.Web.Script.Serialization.JavaScriptSerializer();
-        jSearializer.RegisterConverters(new[] { new DynamicJsonConverter() });
-        jSearializer.MaxJsonLength = Int32.MaxValue;
         dynamic d;
         string output = string.Empty;
         if (data.GetType() == typeof(DynamicJsonObject))
@@ -726,7 +713,6 @@ public class JsonNode
 
         if (item2.GetType() == typeof(System.Collections.Generic.KeyValuePair<string, object>))
         {
-            KeyValuePair<string, object> i = (System.Collections.Generic.KeyValuePair<string, object>)item2;
         }
         else if (item2.GetType() == typeof(System.Collections.Generic.Dictionary<string, object>))
         {
@@ -797,7 +783,6 @@ public class JsonNode
     public void MarkRedundantBaseNodes()
     {
         if (parent != null) throw new Exception("Must be top parent");
-        string stem = string.Empty;
         JsonNode focus = this;
         while (focus.Children.Count > 0 && focus.AllChildren.Count() == focus.Children[0].AllChildren.Count + 1)
         {
@@ -819,10 +804,6 @@ public class JsonNode
         this.epochToReadableDates = epochToReadableDates;
         this.statusDelegate = statusDelegate;
         this.alsoConvertEmbeddedJSON = alsoConvertEmbeddedJSON;
-
-        int recheck = 0;
-
-        List<string> removedBecauseNotMatched = new List<string>();
 
         if (includeRTFCheck)
         {
@@ -1018,19 +999,14 @@ public class JsonNode
         if (json.Contains("\"text\"") && json.Contains("\"source\"") && json.Contains("retweeted_status"))
         { //this is probably a twitter json message. Twitter does not recognise mangled escape character '\' in text, but does in filter_level part, source part  and entities part, but does not recognise mangled (same cause) character '/' in source part, entities part.
             //its an expensive calculation to ensure that the whole text part is found, but it may be worth it.
-            List<string> xml = json.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.None).ToList();
-            List<string> recreation = new List<string>();
-            string original = json;
             try
             {
                 if (json.Contains("\"text\"") && json.Contains("\"source\"") && json.Contains("twimg"))
                 {
-                    string previous = string.Empty;
                     int start = 0;
                     while ((start < json.Length) && start > -1)
                     {
                         //None:{"user":{"profile_link_color":"AC5100","default_profile":true,"utc_offset":null}} need to escape text between "text" and last , before "source"
-                        previous = json;
                         int indexOfThirdTag = json.IndexOf("\"text\"", start);
                         int indexOfThirdValStart = indexOfThirdTag + 10;
                         int indexOfThirdValEnd = json.Length;
@@ -1434,12 +1410,10 @@ public class JsonNode
         var l1 = subNode1.PrimitiveChildKeys;
         var l2 = subNode2.PrimitiveChildKeys;
         int subNode1Count = l1.Count() > l2.Count() ? l2.Count() : l1.Count();
-        int subNode2Count = l1.Count() < l2.Count() ? l1.Count() : l2.Count();
 
         if (l1.Count < 1 || l2.Count < 1) return false;
 
         var matchedItems = l1.Join(l2, n => new { n.Item1, n.Item2 }, n => new { n.Item1, n.Item2 }, (x, y) => x);
-        int i = matchedItems.Count();
         if (subNode1Count < 3) return false;
         else return Convert.ToDecimal(matchedItems.Count()) / Convert.ToDecimal(subNode1Count) > 0.5m;
 
@@ -1530,7 +1504,6 @@ public class JsonNode
         {
             if (expandedEnumerableItem == null)
             {
-                JsonNode i = this;
                 expandedEnumerableItem = (parent != null &&
                     (parent.TypeOfStructure == JsonNode.TypeOfItem.ArrayList || parent.TypeOfStructure == JsonNode.TypeOfItem.Object) &&
                     (settings.NestedDataType == 1 || settings.NestedDataType == 2 || RootNode.ExpandedItemAnywhere(parent.DepthFromRoot, parent.path)) &&
@@ -1618,7 +1591,6 @@ public class JsonNode
             
                 if (TypeOfStructure == TypeOfItem.Dictionary)
                 {
-                    var myChildrenPrefixes = PrimitiveChildKeys;
                     int iChildrenThatSimilar = 0;
                     foreach (var c in Children)
                     {
@@ -1656,7 +1628,6 @@ public class JsonNode
             {
                 if (keyValuePairWrittenOnRows == null)
                 {
-                    JsonNode i = (JsonNode)this;
                     keyValuePairWrittenOnRows = IsKeyValuePair && (IsGuid(this.KeyValueKey) || (settings.NestedDataType!=1 && settings.NestedDataType != 2 && parent.IDStyleDictionary && (!Children[0].IsPrimitive || parent.DirectPrimitiveChildrenOfDictionary.Count > 20) &&
                                         (parent.Children.Count - parent.DirectPrimitiveChildrenOfDictionary.Count > 1 || (Ancestors.Where(a => a.SomeTypeOfCollection && a.Children.Count > 1).Count() > 1))));
                 }
