@@ -136,7 +136,7 @@ namespace JsonToCSV
             else
             {
                 //normal:
-                var response = JsonToCSVDevice.ConvertURLs(list, GuiMessage);
+                JsonToCSVDevice.ConvertURLs(list, GuiMessage);
             }
         }
 
@@ -167,7 +167,6 @@ namespace JsonToCSV
 
                 if (e.UserState is JsonToCSVDevice.ProcessResult)
                 {
-                    var result = (JsonToCSVDevice.ProcessResult)e.UserState;
                     ReadyMode();
                 }
                 else
@@ -202,7 +201,7 @@ namespace JsonToCSV
 
         protected override bool ProcessCmdKey(ref System.Windows.Forms.Message msg, System.Windows.Forms.Keys keyData)
         {
-            System.Windows.Forms.Keys keyCode = (System.Windows.Forms.Keys)(int)((int)msg.WParam & Convert.ToInt32(System.Windows.Forms.Keys.KeyCode));
+            System.Windows.Forms.Keys keyCode = (System.Windows.Forms.Keys)((int)msg.WParam & Convert.ToInt32(System.Windows.Forms.Keys.KeyCode));
             if (msg.Msg == 256 && keyCode == System.Windows.Forms.Keys.A && System.Windows.Forms.Control.ModifierKeys == System.Windows.Forms.Keys.Control && txtURLs.Focused)
             { 
                 txtURLs.SelectAll();

@@ -46,7 +46,7 @@ namespace JsonToCSV
         private void bw_DoWork(object sender, DoWorkEventArgs e)
         {
             var arg = (JsonToCSVDevice.ValidateJSONRequest)e.Argument;
-            bool result = JsonToCSVConverter.ValidateJSONFile(JsonToCSVDevice.SV, JsonToCSVDevice.SV.GetOutputPath(), StatusUpdate, arg.filename, arg.pattern);
+            JsonToCSVConverter.ValidateJSONFile(JsonToCSVDevice.SV, JsonToCSVDevice.SV.GetOutputPath(), StatusUpdate, arg.filename, arg.pattern);
 
         }
 
