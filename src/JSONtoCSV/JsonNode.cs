@@ -825,11 +825,11 @@ public class JsonNode
         {
             try
             {
-                List<string> xml = json.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.None).ToList();
+                List<string> lines = json.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.None).ToList();
                 var recreation = new List<string>();
-                if (xml.Count > 0)
+                if (lines.Count > 0)
                 {
-                    foreach (var o in xml)
+                    foreach (var o in lines)
                     {
                         string p = o.Trim();
                         if (p.StartsWith("}/*") && p.EndsWith("*/"))
@@ -977,11 +977,11 @@ public class JsonNode
         if (startOfValid > 0)
         {
             json = json.Substring(startOfValid);
-            List<string> xml = json.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.None).ToList();
+            List<string> lines = json.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.None).ToList();
             List<string> recreation = new List<string>();
-            if (xml.Count > 0)
+            if (lines.Count > 0)
             {
-                foreach (var o in xml)
+                foreach (var o in lines)
                 {
                     string b = string.Empty;
                     if (startOfValid == StartOfValidJSONIndex(o))
